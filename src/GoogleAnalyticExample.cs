@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class GoogleAnalyticExample : MonoBehaviour {
+
+
+	void OnGUI()
+	{
+		// The event category is sent as the enum name via ReportEvent.
+		if(GUI.Button(new Rect(Screen.width/2-50,0,100,100),"Send Invite Event"))
+		{
+			GoogleAnalyticManager.Instance.ReportEvent(EventCategory.Facebook,"Invite friend at homeScene");
+		}
+	}
+}
