@@ -22,7 +22,8 @@ public enum FacebookAction
 	PostFeed,
 	InviteFriend,
 	InviteFriendSelector,
-	None
+	None,
+	AutoInviteFriend
 }
 
 /// <summary>
@@ -446,7 +447,7 @@ public class BPFacebook : MonoBehaviour {
 						FB.API("/me/photos", HttpMethod.POST, PostPhotoCallBack, wwwForm);
 					}
 				});
-				popup.Show();
+				popup.Show(null);
 				
 			}));
 		}
