@@ -92,6 +92,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public void GameRestart() {
+		hud.UpdateLife(PrefManager.CurrentLife());
 		Invoke("ReloadScene", 2f);
 	}
 
@@ -100,6 +101,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public void GameOver() {
+		hud.UpdateLife(PrefManager.CurrentLife());
 		isGameOver = true;
 		PrefManager.SaveHighScore(score);
 		PrefManager.ResetLife();

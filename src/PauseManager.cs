@@ -34,7 +34,7 @@ public class PauseManager : BaseUIManager {
 
 	public void OnClickHome () {
 		SoundManager.Instance.playSfx ("click");
-        CancelInvoke("ReloadScene");
+        GameManager.Instance.CancelInvoke("ReloadScene");
 		Time.timeScale = 1;
 		Hide(() => {
 			Application.LoadLevel ("HomeScene");
