@@ -208,6 +208,7 @@ public class BPFacebook : MonoBehaviour {
 			if(response.Text.Contains("publish_actions"))
 				{
 					publishActionPermissed =true;
+					PrefManager.SetBool(PrefKey.PublishActionPermissed,true);
 					DoActionOnLoginFinish();
 				}
 				else{
