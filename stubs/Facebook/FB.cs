@@ -199,12 +199,13 @@ namespace Facebook
 		public static readonly List<string> Posts = new List<string>();
 		public static readonly List<string[]> Requests = new List<string[]>();
 
-		public static void SetFriends(int count)
+		/// <summary>Friends f1..fN, each with the picture at the URL given.</summary>
+		public static void SetFriends(int count, string picture)
 		{
 			Friends.Clear();
 			for (int i = 1; i <= count; i++)
 			{
-				Friends.Add(new Friend { id = "f" + i, name = "Friend " + i, picture = "https://graph.example/f" + i + ".png" });
+				Friends.Add(new Friend { id = "f" + i, name = "Friend " + i, picture = picture });
 			}
 		}
 
