@@ -33,7 +33,12 @@ public class PoolUtil {
 
 	public static void Despawn (Transform trans) {
 		string prefabName;
-		if (!prefabNames.TryGetValue(trans, out prefabName) || pools[prefabName].Contains(trans)) {
+		if (!prefabNames.TryGetValue(trans, out prefabName)) {
+			// Placed in the scene, not spawned: it is only put away.
+			trans.gameObject.SetActive(false);
+			return;
+		}
+		if (pools[prefabName].Contains(trans)) {
 			return;
 		}
 		trans.gameObject.SetActive(false);
