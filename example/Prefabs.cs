@@ -168,7 +168,8 @@ public static class Prefabs
 		// Enemies.
 		Enemy<Goomba>("Goomba", "Enemy", 0.6f, 0.6f, true).GetComponent<Movement>().speed = 1.5f;
 		Enemy<KoopaNormal>("KoopaNormal", "Enemy", 0.6f, 0.9f, true).GetComponent<Movement>().speed = 1.5f;
-		Enemy<KoopaRoot>("KoopaRoot", "KoopaRoot", 0.6f, 0.6f, true).GetComponent<Movement>().speed = 6f;
+		// The shell spawns 0.13 below the Koopa, so 0.26 shorter it stands on the Koopa's ground.
+		Enemy<KoopaRoot>("KoopaRoot", "KoopaRoot", 0.6f, 0.64f, true).GetComponent<Movement>().speed = 6f;
 		Enemy<FlyKoopa>("FlyKoopa", "Enemy", 0.6f, 0.9f, false).speed = 2f;
 		Body(All["FlyKoopa"], 0f, true);
 		Enemy<BatAI>("BatAI", "Enemy", 0.6f, 0.5f, true).speed = 2f;
