@@ -120,7 +120,8 @@ public class Brick : ObjectBase {
 	public void SpinUpCoin()
 	{
 		if(type == BrickType.COIN) {
-			PoolUtil.Spawn<Coin>("Coin", myTransform.position);
+			GameManager.Instance.AddCoin(1);
+			PoolUtil.Spawn<Coin>("Coin", myTransform.position).SpinUp(true);
 		}
 	}
 
