@@ -155,7 +155,7 @@ public static class Prefabs
 		bb.bottomRightForce = new Vector3(1.5f, 4, 0);
 		Asset("Bomb", "Untagged", Sprite).AddComponent<Bomb>();
 		FireBall fire = Enemy<FireBall>("FireBall", "FireBall", 0.2f, 0.2f, false);
-		Body(fire.gameObject, 1f, false);
+		Body(fire.gameObject, 3f, false);
 		fire.forceDownRight = new Vector2(7, -3);
 		fire.forceUpRight = new Vector2(7, 4);
 		fire.forceDownLeft = new Vector2(-7, -3);
