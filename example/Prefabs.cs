@@ -154,7 +154,10 @@ public static class Prefabs
 		bb.bottomLeftForce = new Vector3(-1.5f, 4, 0);
 		bb.bottomRightForce = new Vector3(1.5f, 4, 0);
 		Asset("Bomb", "Untagged", Sprite).AddComponent<Bomb>();
-		FireBall fire = Enemy<FireBall>("FireBall", "FireBall", 0.2f, 0.2f, false);
+		// Half a block; its ray below (width) spans the middle quarter, so a wall it runs into within a frame
+		// is not read as ground to bounce on.
+		FireBall fire = Enemy<FireBall>("FireBall", "FireBall", 0.32f, 0.32f, false);
+		fire.width = 0.08f;
 		Body(fire.gameObject, 3f, false);
 		fire.forceDownRight = new Vector2(7, -3);
 		fire.forceUpRight = new Vector2(7, 4);
