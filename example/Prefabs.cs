@@ -102,10 +102,10 @@ public static class Prefabs
 		player.AddComponent<Scaler>().heigh = 0.672f;
 		player.AddComponent<PipeMovement>();
 		Player p = player.AddComponent<Player>();
-		p.fireBallPosRight = Child(player, "FireRight", 0.35f, 0f).transform;
-		p.fireBallPosJumpRight = Child(player, "FireJumpRight", 0.35f, 0.15f).transform;
-		p.fireBallPosLeft = Child(player, "FireLeft", -0.35f, 0f).transform;
-		p.fireBallPosJumpLeft = Child(player, "FireJumpLeft", -0.35f, 0.15f).transform;
+		p.fireBallPosRight = Child(player, "FireRight", 0.45f, 0f).transform;
+		p.fireBallPosJumpRight = Child(player, "FireJumpRight", 0.45f, 0.15f).transform;
+		p.fireBallPosLeft = Child(player, "FireLeft", -0.45f, 0f).transform;
+		p.fireBallPosJumpLeft = Child(player, "FireJumpLeft", -0.45f, 0.15f).transform;
 
 		// Level geometry: ground and walls are solid boxes tagged Background; size is set per scene.
 		Box(Asset("Ground", "Background", typeof(MeshRenderer)), 1f, 1f, false);

@@ -101,7 +101,7 @@ public class BoxBrickDamageTests
 		Assert.Equal(0, Live("FireBall(Clone)"));
 		Play.Do("hold A 1");
 		FireBall ball = Play.Find<FireBall>();
-		Assert.InRange(ball.transform.position.x, -0.5f, -0.35f);
+		Assert.InRange(ball.transform.position.x, -0.7f, -0.45f);
 		Play.Do("wait 2", "hold A 1");
 		Assert.Equal(1, Live("FireBall(Clone)"));
 		Play.Do("wait 20");
