@@ -25,7 +25,7 @@ public class LippingPlatform : ObjectBase {
     }
 
     void OnTriggerEnter2D(Collider2D col) {
-        if(col.CompareTag("Player") && isHoritiontal && !CollideFromBelow()) {
+        if(col.CompareTag("Player") && !CollideFromBelow()) {
             playerStandOn = true;
             ForcePlayerMoving();
         }
@@ -34,7 +34,7 @@ public class LippingPlatform : ObjectBase {
     void OnTriggerExit2D(Collider2D col) {
         // Gravity is reset on any trigger exit, undoing changes made by vertical platforms.
         player.gravity = -25;
-        if(col.CompareTag("Player") && isHoritiontal) {
+        if(col.CompareTag("Player")) {
             playerStandOn = false;
             GameManager.Instance.Player.ReleaseMoving();
         }
