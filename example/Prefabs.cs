@@ -46,6 +46,15 @@ public static class Prefabs
 		return body;
 	}
 
+	/// <summary>A block a player stands on or bumps: solid, with a trigger a little taller to feel the touch.</summary>
+	static GameObject SolidBlock(string name, string tag)
+	{
+		GameObject go = Asset(name, tag, Sprite);
+		Box(go, Block, Block, false);
+		Box(go, Block, Block + 0.08f, true);
+		return go;
+	}
+
 	static readonly Type[] Sprite = { typeof(tk2dSprite), typeof(tk2dSpriteAnimator), typeof(MeshRenderer) };
 
 	/// <summary>A sprite with a script, a trigger box and, for a walker, a body without gravity.</summary>
@@ -112,21 +121,11 @@ public static class Prefabs
 		Box(Asset("Boundary", "Boundary", typeof(Boundary)), 1f, 1f, true);
 		Asset("Background", "Untagged", typeof(MeshRenderer));
 
-		GameObject brick = Asset("Brick", "Brick", Sprite);
-		Box(brick, Block, Block, false);
-		Box(brick, Block, Block + 0.08f, true);
-		brick.AddComponent<Brick>();
-
-		GameObject box = Asset("BlackBox", "BlackBox", Sprite);
-		Box(box, Block, Block, false);
-		Box(box, Block, Block + 0.08f, true);
-		box.AddComponent<BlackBox>();
+		SolidBlock("Brick", "Brick").AddComponent<Brick>();
+		SolidBlock("BlackBox", "BlackBox").AddComponent<BlackBox>();
 		foreach (string name in new[] { "CoinBox", "FlowerBox", "MushRoomBox", "StarBox" })
 		{
-			GameObject pooled = Asset(name, "BlackBox", Sprite);
-			Box(pooled, Block, Block, false);
-			Box(pooled, Block, Block + 0.08f, true);
-			pooled.AddComponent<BlackBox>().type = name == "CoinBox" ? BoxBonusType.COIN_BONUS
+			SolidBlock(name, "BlackBox").AddComponent<BlackBox>().type = name == "CoinBox" ? BoxBonusType.COIN_BONUS
 				: name == "FlowerBox" ? BoxBonusType.FLOWER_BONUS : name == "StarBox" ? BoxBonusType.STAR_BONUS : BoxBonusType.MUSHROOM_BONUS;
 		}
 
@@ -210,14 +209,8 @@ public static class Prefabs
 		Box(platform, Block * 3, 0.32f, false);
 		Box(platform, Block * 3, 0.48f, true);
 		platform.AddComponent<LippingPlatform>().speed = 1f;
-		GameObject ice = Asset("Ice", "Background", Sprite);
-		Box(ice, Block, Block, false);
-		Box(ice, Block, Block + 0.08f, true);
-		ice.AddComponent<Ice>();
-		GameObject spring = Asset("Spring", "Untagged", Sprite);
-		Box(spring, Block, Block, false);
-		Box(spring, Block, Block + 0.08f, true);
-		spring.AddComponent<Spring>().force = new Vector2(0, 6);
+		SolidBlock("Ice", "Background").AddComponent<Ice>();
+		SolidBlock("Spring", "Untagged").AddComponent<Spring>().force = new Vector2(0, 6);
 		Box(Asset("FreeFallUnlocker", "Untagged", typeof(FreeFallUnlocker)), 1f, 4f, true);
 		Box(Asset("CoinSwing", "Untagged", Sprite), 0.5f, 0.5f, true);
 		All["CoinSwing"].AddComponent<CoinSwing>();
