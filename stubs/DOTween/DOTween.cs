@@ -223,19 +223,23 @@ namespace DG.Tweening
 			return s;
 		}
 
-		public static Tween To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
+		internal static Tween Add<T>(object target, DOGetter<T> getter, DOSetter<T> setter, T end, float duration, Func<T, T, float, T> lerp)
 		{
-			Tween t = new ValueTween<Color>(getter, setter, endValue, duration, Color.Lerp);
+			Tween t = new ValueTween<T>(getter, setter, end, duration, lerp) { target = target };
 			Add(t);
 			return t;
 		}
 
-		public static Tween To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
+		internal static float Lerp(float a, float b, float k)
 		{
-			Tween t = new ValueTween<float>(getter, setter, endValue, duration, (a, b, k) => a + (b - a) * k);
-			Add(t);
-			return t;
+			return a + (b - a) * k;
 		}
+
+		public static Tween To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
+		{
+			return Add(null, getter, setter, endValue, duration, Color.Lerp);
+		}
+
 
 		static bool Matches(Tween t, object targetOrId)
 		{
@@ -327,49 +331,33 @@ namespace DG.Tweening
 
 	public static class ShortcutExtensions
 	{
-		static Tween Move(Transform target, DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 end, float duration)
-		{
-			Tween t = new ValueTween<Vector3>(getter, setter, end, duration, Vector3.Lerp) { target = target };
-			DOTween.Add(t);
-			return t;
-		}
-
 		public static Tween DOMove(this Transform target, Vector3 endValue, float duration)
 		{
-			return Move(target, () => target.position, v => target.position = v, endValue, duration);
+			return DOTween.Add(target, () => target.position, v => target.position = v, endValue, duration, Vector3.Lerp);
 		}
 
 		public static Tween DOMoveX(this Transform target, float endValue, float duration)
 		{
-			Tween t = new ValueTween<float>(() => target.position.x, x => target.position = new Vector3(x, target.position.y, target.position.z),
-				endValue, duration, (a, b, k) => a + (b - a) * k) { target = target };
-			DOTween.Add(t);
-			return t;
+			return DOTween.Add(target, () => target.position.x, x => target.position = new Vector3(x, target.position.y, target.position.z),
+				endValue, duration, DOTween.Lerp);
 		}
 
 		public static Tween DOMoveY(this Transform target, float endValue, float duration)
 		{
-			Tween t = new ValueTween<float>(() => target.position.y, y => target.position = new Vector3(target.position.x, y, target.position.z),
-				endValue, duration, (a, b, k) => a + (b - a) * k) { target = target };
-			DOTween.Add(t);
-			return t;
+			return DOTween.Add(target, () => target.position.y, y => target.position = new Vector3(target.position.x, y, target.position.z),
+				endValue, duration, DOTween.Lerp);
 		}
 
 		public static Tween DOLocalMoveY(this Transform target, float endValue, float duration)
 		{
-			Tween t = new ValueTween<float>(() => target.localPosition.y, y => target.localPosition = new Vector3(target.localPosition.x, y, target.localPosition.z),
-				endValue, duration, (a, b, k) => a + (b - a) * k) { target = target };
-			DOTween.Add(t);
-			return t;
+			return DOTween.Add(target, () => target.localPosition.y, y => target.localPosition = new Vector3(target.localPosition.x, y, target.localPosition.z),
+				endValue, duration, DOTween.Lerp);
 		}
 
 		/// <summary>Turns through the Euler angles given, beyond 360 degrees when the mode asks.</summary>
 		public static Tween DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
 		{
-			Tween t = new ValueTween<Vector3>(() => target.eulerAngles, v => target.rotation = Quaternion.Euler(v),
-				endValue, duration, Vector3.Lerp) { target = target };
-			DOTween.Add(t);
-			return t;
+			return DOTween.Add(target, () => target.eulerAngles, v => target.rotation = Quaternion.Euler(v), endValue, duration, Vector3.Lerp);
 		}
 	}
 }
