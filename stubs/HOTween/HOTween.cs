@@ -115,11 +115,6 @@ namespace Holoville.HOTween
 			paused = true;
 		}
 
-		public void Play()
-		{
-			paused = false;
-		}
-
 		/// <summary>True once it has run all its loops.</summary>
 		internal bool Step(float dt)
 		{

@@ -1,6 +1,6 @@
 // Stand-in for NGUI, a UI framework: labels, textures, grids and toggles keep the values the game
-// sets; a tweener really runs for its delay plus duration (in scaled time) and then calls its
-// finish listeners, since every popup waits for that.
+// sets; a tweener (which animates nothing) really runs for its delay plus duration, in scaled time,
+// and then calls its finish listeners, since every popup waits for that.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -32,19 +32,14 @@ public class UITweener : MonoBehaviour
 	public float duration = 1f;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
-	/// <summary>0 at the start of the tween, 1 at its end.</summary>
-	public float tweenFactor { get; private set; }
-
-	bool forward = true;
 	bool playing;
 	float elapsed;
 
-	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
+	public void PlayForward() { Play(); }
+	public void PlayReverse() { Play(); }
 
-	void Play(bool forward)
+	void Play()
 	{
-		this.forward = forward;
 		elapsed = 0f;
 		playing = true;
 		enabled = true;
@@ -54,10 +49,7 @@ public class UITweener : MonoBehaviour
 	{
 		if (!playing) return;
 		elapsed += Time.deltaTime;
-		if (elapsed < delay) return;
-		float t = duration > 0f ? Mathf.Clamp01((elapsed - delay) / duration) : 1f;
-		tweenFactor = forward ? t : 1f - t;
-		if (t < 1f) return;
+		if (elapsed < delay + duration) return;
 		playing = false;
 		EventDelegate.Execute(onFinished);
 	}

@@ -275,11 +275,6 @@ namespace UnityEngine
 			invokes.RemoveAll(e => e.owner == (object)owner && (name == null || e.name == name));
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string name)
-		{
-			return invokes.Exists(e => e.owner == (object)owner && e.name == name);
-		}
-
 		static void RunInvokes()
 		{
 			foreach (InvokeEntry e in invokes.ToArray())

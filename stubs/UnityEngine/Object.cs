@@ -163,13 +163,6 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		public void SendMessage(string methodName)
-		{
-			foreach (Component c in components.ToArray())
-			{
-				if (c is MonoBehaviour) Engine.CallMessage(c, methodName);
-			}
-		}
 	}
 
 	public class Component : Object
@@ -202,7 +195,7 @@ namespace UnityEngine
 		public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		[SerializeField] private Vector3 m_LocalPosition;
 		[SerializeField] private Quaternion m_LocalRotation = Quaternion.identity;
@@ -232,19 +225,6 @@ namespace UnityEngine
 		}
 
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
-
-		public Transform Find(string childName)
-		{
-			foreach (Transform child in children)
-			{
-				if (child.name == childName) return child;
-			}
-			return null;
-		}
-
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
@@ -327,25 +307,11 @@ namespace UnityEngine
 			Engine.CancelInvoke(this, methodName);
 		}
 
-		public bool IsInvoking(string methodName)
-		{
-			return Engine.IsInvoking(this, methodName);
-		}
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return Engine.StartCoroutine(this, routine);
 		}
 
-		public void StopAllCoroutines()
-		{
-			Engine.StopCoroutines(this);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
 	}
 
 	/// <summary>What StartCoroutine returns; another coroutine may yield it to wait for its end.</summary>

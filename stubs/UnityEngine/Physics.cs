@@ -79,15 +79,11 @@ namespace UnityEngine
 	{
 		public Vector2 anchor;
 		public Vector2 connectedAnchor;
-		public Rigidbody2D connectedBody;
 	}
 
 	public struct RaycastHit2D
 	{
 		public Collider2D collider { get; internal set; }
-		public Vector2 point { get; internal set; }
-		public float distance { get; internal set; }
-		public float fraction { get; internal set; }
 
 		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
 	}
@@ -164,9 +160,6 @@ namespace UnityEngine
 				{
 					best = t;
 					hit.collider = col;
-					hit.fraction = t;
-					hit.point = start + delta * t;
-					hit.distance = delta.magnitude * t;
 				}
 			}
 			return hit;
