@@ -12,7 +12,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
@@ -21,14 +20,13 @@ namespace UnityEngine
 		internal static void Advance(float dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 		}
 
 		internal static void Reset()
 		{
-			deltaTime = unscaledDeltaTime = time = 0f;
+			deltaTime = time = 0f;
 			timeScale = 1f;
 			frameCount = 0;
 		}
