@@ -41,6 +41,9 @@ public class BPCustomFriend : BaseUIManager {
 			// With no friends the background stays hidden, but the panel is still shown.
 			if(friendIds.Count>0) background.SetActive(true);
 			else background.SetActive(false);
+			// Items of an earlier load are removed, so a popup kept after hiding starts empty.
+			foreach(FBUserItem oldItem in userItemList) Destroy(oldItem.gameObject);
+			userItemList.Clear();
 			for(int i = 0; i< friendIds.Count; i++)
 			{
 
@@ -48,8 +51,6 @@ public class BPCustomFriend : BaseUIManager {
 				FBUserItem userItem = Instantiate(userItemPrefabs, Vector3.zero, Quaternion.identity) as FBUserItem;
 				userItemList.Add(userItem);
 				userItem.name = i.ToString();
-				// Items are never destroyed or cleared, so a second load adds to the grid and to
-				// userItemList.
 				userItem.transform.parent = gridView.transform;
 				userItem.SetAdapter((string)friendIds[i], (string)friendNames[i], (string)friendPictures[i], i);
 				userItem.transform.localScale = new Vector3(0.7f, 0.7f, 0.7f);

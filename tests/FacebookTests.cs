@@ -96,14 +96,18 @@ public class FacebookTests
 		ArrayList ids = new ArrayList { "a", "b" }, sent = null;
 		TaskState state = TaskState.None;
 		FacebookCustomFriendDelegate done = (s, m, list) => { state = s; sent = list; };
+		BPCustomFriend.Instance.detroyOnHide = false;
 		BPCustomFriend.Instance.LoadAllFriends(ids, new ArrayList { "A", "B" }, new ArrayList { "x", "y" }, done);
 		Play.Do("wait 30");
 		Assert.Equal(2, UnityEngine.Engine.LiveObjects().Count(o => o.GetComponent<FBUserItem>() != null));
 		BPCustomFriend.Instance.sellectAllToggle.value = true;
 		Play.Do("click BPCustomFriend.OnClickSelectAll", "click BPCustomFriend.OnClickSend", "wait 30");
 		Assert.Equal(ids, sent);
+		// Opened again, the kept popup lists each friend once.
 		BPCustomFriend.Instance.LoadAllFriends(ids, ids, ids, done);
-		Play.Do("wait 30", "click BPCustomFriend.OnClickClose", "wait 30");
+		Play.Do("wait 30");
+		Assert.Equal(2, UnityEngine.Engine.LiveObjects().Count(o => o.GetComponent<FBUserItem>() != null));
+		Play.Do("click BPCustomFriend.OnClickClose", "wait 30");
 		Assert.Equal(TaskState.Cancel, state);
 	}
 }
