@@ -144,9 +144,7 @@ public class BPFacebook : MonoBehaviour {
 		}else{
 			//Check permission user_friends
 			FB.API("/me/permissions",HttpMethod.GET,(FBResult response)=>{
-				// Permission check is a plain substring test on the raw response text, not a
-				// parsed JSON lookup.
-				if(response.Text.Contains("user_friends"))
+				if(IsGranted(response,"user_friends"))
 				{
 					userFriendsPermissed =true;
 					// Persisted so PostScreenShot can skip the permission round trip on later
@@ -171,7 +169,7 @@ public class BPFacebook : MonoBehaviour {
 		}else{
 			//Check permission publish_actions
 			FB.API("/me/permissions",HttpMethod.GET,(FBResult response)=>{
-				if(response.Text.Contains("publish_actions"))
+				if(IsGranted(response,"publish_actions"))
 				{
 					publishActionPermissed =true;
 					PrefManager.SetBool(PrefKey.PublishActionPermissed,true);
@@ -185,27 +183,39 @@ public class BPFacebook : MonoBehaviour {
 		yield return null;
 	}
 	/// <summary>
+	/// True when the /me/permissions answer lists the permission with the status granted; a declined
+	/// one is listed too.
+	/// </summary>
+	bool IsGranted(FBResult response, string permission)
+	{
+		Dictionary<string, object> dict = Facebook.MiniJSON.Json.Deserialize(response.Text) as Dictionary<string, object>;
+		if(dict == null || !dict.ContainsKey("data"))
+			return false;
+		return ((List<object>)dict["data"]).Cast<Dictionary<string, object>>().Any(p => (string)p["permission"] == permission && (string)p["status"] == "granted");
+	}
+	/// <summary>
 	/// Runs after the login dialog closes; the permission list is fetched again because a completed
 	/// login does not prove the permission was granted.
 	/// </summary>
 	void OnLoginForUserFriendsCallback(FBResult result)
 	{
 		FB.API("/me/permissions",HttpMethod.GET,(FBResult response)=>{
-			if(response.Text.Contains("user_friends"))
+			if(IsGranted(response,"user_friends"))
 				{
 					userFriendsPermissed =true;
 					DoActionOnLoginFinish();
 				}
 				else{
 					//Action false. Dispatch Login Finish Event
-					onTaskFinishCallback(FacebookAction.Login,TaskState.PermisionNotPermitted,"Don't have permission");
+					if(onTaskFinishCallback != null)
+						onTaskFinishCallback(FacebookAction.Login,TaskState.PermisionNotPermitted,"Don't have permission");
 				}
 		});
 	}
 	void OnLoginForPublishActionCallback(FBResult result)
 	{
 		FB.API("/me/permissions",HttpMethod.GET,(FBResult response)=>{
-			if(response.Text.Contains("publish_actions"))
+			if(IsGranted(response,"publish_actions"))
 				{
 					publishActionPermissed =true;
 					PrefManager.SetBool(PrefKey.PublishActionPermissed,true);
@@ -213,7 +223,8 @@ public class BPFacebook : MonoBehaviour {
 				}
 				else{
 					//Action false. Dispatch Login Finish Event
-					onTaskFinishCallback(FacebookAction.Login,TaskState.PermisionNotPermitted,"Don't have permission");
+					if(onTaskFinishCallback != null)
+						onTaskFinishCallback(FacebookAction.Login,TaskState.PermisionNotPermitted,"Don't have permission");
 				}
 		});
 	}
@@ -447,6 +458,7 @@ public class BPFacebook : MonoBehaviour {
 						wwwForm.AddField("message",popup.userInput.text == string.Empty || popup.userInput.text == "Type something here" ? postScreenshot_content : popup.userInput.text );
 						FB.API("/me/photos", HttpMethod.POST, PostPhotoCallBack, wwwForm);
 					}
+					Destroy(tex);
 				});
 				popup.Show(null);
 				
@@ -468,6 +480,7 @@ public class BPFacebook : MonoBehaviour {
 			StartCoroutine(TakeScreenShot((tex)=>{
 				WWWForm wwwForm = new WWWForm();
 				wwwForm.AddBinaryData("image",tex.EncodeToPNG());
+				Destroy(tex);
 				wwwForm.AddField("message",content);
 				FB.API("/me/photos", HttpMethod.POST, PostPhotoCallBack, wwwForm);
 			}));

@@ -69,6 +69,10 @@ public static class FB
 			{
 				FacebookUser.Granted.Add(permission);
 			}
+			else if (FacebookUser.Refused.Contains(permission) && !FacebookUser.Declined.Contains(permission))
+			{
+				FacebookUser.Declined.Add(permission);
+			}
 		}
 		Answer(callback, Json(new { is_logged_in = true, user_id = FacebookUser.Id, granted_permissions = FacebookUser.Granted }));
 	}
@@ -81,7 +85,8 @@ public static class FB
 		else if (!FacebookUser.LoggedIn) Answer(callback, Failure("An active access token must be used to query information about the current user."));
 		else if (path == "/me/permissions")
 		{
-			Answer(callback, Json(new { data = FacebookUser.Granted.Select(p => new { permission = p, status = "granted" }) }));
+			Answer(callback, Json(new { data = FacebookUser.Granted.Select(p => new { permission = p, status = "granted" })
+				.Concat(FacebookUser.Declined.Select(p => new { permission = p, status = "declined" })) }));
 		}
 		else if (path.EndsWith("/me/invitable_friends") && method == HttpMethod.GET)
 		{
@@ -195,6 +200,8 @@ namespace Facebook
 		public static readonly List<string> Granted = new List<string>();
 		/// <summary>Permissions the user refuses when a login asks for them.</summary>
 		public static readonly List<string> Refused = new List<string>();
+		/// <summary>Refused permissions a login has asked for; the permissions list shows them as declined.</summary>
+		public static readonly List<string> Declined = new List<string>();
 		public static readonly List<Friend> Friends = new List<Friend>();
 		public static readonly List<string> Posts = new List<string>();
 		public static readonly List<string[]> Requests = new List<string[]>();
@@ -215,6 +222,7 @@ namespace Facebook
 			FailsWith = null;
 			Granted.Clear();
 			Refused.Clear();
+			Declined.Clear();
 			Friends.Clear();
 			Posts.Clear();
 			Requests.Clear();
