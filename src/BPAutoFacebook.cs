@@ -110,12 +110,6 @@ public class BPAutoFacebook : MonoBehaviour {
 			frienstToInvite[i] = (string)inviteFriend_friendIds[i];
 		}
 
-		if(onTaskFinishCallback != null) {
-			// Reports success before the request dialog opens; OnAppRequestCallback may later
-			// report error or cancel for the same task.
-			onTaskFinishCallback(FacebookAction.AutoInviteFriend, TaskState.Success, "AppRequestSent: "+receiverCount);
-		}
-
 		FB.AppRequest(
 			string.Empty,
 			frienstToInvite,

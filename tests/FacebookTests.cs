@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using Facebook;
 using Xunit;
@@ -86,6 +87,14 @@ public class FacebookTests
 		Play.Do("fb login on", "fb friends 60", "load CrossAdsTest", "wait 10", "load CrossAdsTest", "wait 10");
 		Assert.Equal(60, FacebookUser.Requests.Single().Length);
 		Assert.Equal(1, PrefManager.GetInt(PrefKey.AutoInviteCount, 0));
+
+		// A cancelled request dialog is reported once, as cancelled.
+		Play.Start();
+		Play.Do("fb login on", "fb friends 3", "fb cancel on");
+		List<TaskState> heard = new List<TaskState>();
+		BPAutoFacebook.Instance.InviteFriend((a, s, m) => heard.Add(s));
+		Play.Do("wait 10");
+		Assert.Equal(new[] { TaskState.Cancel }, heard);
 	}
 
 	[Fact]
