@@ -118,7 +118,7 @@ public abstract class BaseUIManager : MonoBehaviour {
     private void DisableTk2dTouchEvent () {
         tk2dUICamera tk2dCamera = FindObjectOfType<tk2dUICamera>();
         if (tk2dCamera != null) {
-            tk2dCamera.AssignRaycastLayerMask(LayerMask.NameToLayer("NGUI"));
+            tk2dCamera.AssignRaycastLayerMask(1 << LayerMask.NameToLayer("NGUI"));
         }
     }
 

@@ -121,7 +121,7 @@ public class LivesAndWinTests
 		quit.RegisterTweenForButtonFinish(b => answer = b);
 		quit.Show(null);
 		Play.Do("wait 20");
-		Assert.Equal(LayerMask.NameToLayer("NGUI"), (int)camera.FilteredMask);
+		Assert.Equal(1 << LayerMask.NameToLayer("NGUI"), (int)camera.FilteredMask);
 		Play.Do("click QuitManager.OnNoClick", "wait 1");
 		Assert.Null(answer);
 		Play.Do("wait 20");
