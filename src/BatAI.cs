@@ -42,7 +42,7 @@ public class BatAI : BaseEnemy {
 	}
 
 	void InvertFly() {
-		var mSequence = DOTween.Sequence();
+		var mSequence = DOTween.Sequence().SetTarget(gameObject);
 		// Re-arms itself every leg, so the flip keeps pace with the endless yoyo loop until
 		// DOTween tweens on this object are killed.
 		mSequence.AppendInterval(duration).OnComplete( () => {

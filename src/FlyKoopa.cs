@@ -41,7 +41,7 @@ public class FlyKoopa : BaseEnemy {
 	}
 	
 	void InvertFly() {
-		var sequense = DOTween.Sequence();
+		var sequense = DOTween.Sequence().SetTarget(this);
 		sequense.AppendInterval(duration).OnComplete( () => {
 			movingLeft = !movingLeft;
 			if(movingLeft) {
@@ -78,6 +78,7 @@ public class FlyKoopa : BaseEnemy {
 		// Pausing by this target only affects tweens that were given this component as their
 		// target.
 		DOTween.Pause(this);
+		tweener.Pause();
 		ForcePlayerJump();
 		// Despawned before the walking Koopa is spawned at the same position, which is still read
 		// from this transform.
@@ -89,6 +90,7 @@ public class FlyKoopa : BaseEnemy {
 	void Death() {
 		GetComponent<Collider2D>().enabled = false;
 		tweener.Pause();
+		DOTween.Kill(this);
 		isDeath = true;
 		animator.Stop();
 		sprite.SetSprite("koopa_die_1");

@@ -20,6 +20,18 @@ public class EnemyTests
 		return Engine.LiveObjects().First(o => o.name == name).transform.position;
 	}
 
+	/// <summary>A killed or put-away flier no longer turns; one put away no longer moves either.</summary>
+	static void StopsTurning(Transform flier, bool putAway)
+	{
+		Vector3 at = flier.position, scale = flier.localScale;
+		for (int i = 0; i < 5; i++)
+		{
+			Play.Do("wait 7");
+			Assert.Equal(scale, flier.localScale);
+			if (putAway) Assert.Equal(at, flier.position);
+		}
+	}
+
 	[Fact]
 	public void AStompedGoombaIsCrushedAndOneWalkingIntoThePlayerHurtsIt()
 	{
@@ -82,9 +94,11 @@ public class EnemyTests
 
 		// A stomped FlyKoopa leaves and drops a walking Koopa.
 		Scene("Player 3 3", "Ground 3 2.25 size=1,0.5", "FlyKoopa 4 1 Points=4,1;4,1.6");
+		Transform flier = Play.Find<FlyKoopa>().transform;
 		Play.Do("wait 20", "hold Right 2", "wait 60");
 		Assert.False(Play.Find<FlyKoopa>());
 		Assert.Equal(MoveState.MOVING_LEFT, Play.Find<KoopaNormal>().GetComponent<Movement>().MoveState);
+		StopsTurning(flier, true);
 
 		// A FlyKoopa meeting the player at the top of a jump, level with its body, hurts.
 		Scene("Player 0 0.4", "FlyKoopa 5 3.25 Points=5,3.25;-1,3.25");
@@ -93,9 +107,12 @@ public class EnemyTests
 		Assert.NotNull(Play.Find<FlyKoopa>());
 
 		// A star player knocks enemies off at any touch.
-		Scene("Player 0 0.4", "StarBonus 0.5 0.32", "Goomba 3 0.29", "BatAI 5 0.4 Points=5,0.4;5.1,0.4");
-		Play.Do("hold Right 40");
+		Scene("Player 0 0.4", "StarBonus 0.5 0.32", "Goomba 3 0.29", "BatAI 5 0.4 Points=5,0.4;5.1,0.4", "FlyKoopa 6.5 0.5 Points=6.5,0.5;6.5,0.7");
+		Play.Do("hold Right 60");
 		Assert.Equal(2200, PrefManager.CurrentScore());
 		Assert.DoesNotContain("[sound] 08-you-re-dead", Play.Log);
+		Transform koopa = Play.Find<FlyKoopa>().transform;
+		StopsTurning(Play.Find<BatAI>().transform, false);
+		StopsTurning(koopa, false);
 	}
 }
