@@ -7,7 +7,7 @@ public class PrefabManager : MonoBehaviour
 
     /// <summary>
     /// Static, so entries persist across scene loads. A different Transform with a name already
-    /// stored makes Add throw.
+    /// stored replaces it.
     /// </summary>
     public static Dictionary<string, Transform> Prefabs = new Dictionary<string, Transform>();
 
@@ -28,7 +28,7 @@ public class PrefabManager : MonoBehaviour
         {
             if (!Prefabs.ContainsValue(t))
             {
-                Prefabs.Add(t.name, t);
+                Prefabs[t.name] = t;
             }
         }
     }

@@ -92,6 +92,10 @@ public class BoxBrickDamageTests
 		Assert.Equal("2", Play.Find<HudManager>().coin.text);
 		Assert.Equal("empty_box", Clip(Play.Find<Brick>()));
 		Assert.Equal(0, Live("Coin(Clone)"));
+
+		// A scene loaded again with prefab references of its own registers them afresh.
+		Level(0, 0, "Ground 0 5 name=Twin", "Ground 1 5 name=Extra", "PrefabManager 0 0 prefabReferences=@Twin;@Extra");
+		Assert.True(PoolUtil.Spawn<Transform>("Extra", Vector3.zero));
 	}
 
 	[Fact]
