@@ -225,7 +225,7 @@ public class BaseEnemy : MonoBehaviour {
 		// Three margins below the feet, so the enemy's own collider is not hit; e.g. 0.06 below
 		// with the default margin.
 		startPos.y -= heigh * 0.5f + 3*  rayCastMargin;
-		RaycastHit2D hit = Physics2D.Linecast (startPos, startPos + Vector2.right * width);
+		RaycastHit2D hit = Physics2D.Linecast (startPos, startPos - Vector2.right * width);
 		
 		return hit.collider == null ? false : true;
 	}
