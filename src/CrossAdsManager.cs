@@ -135,7 +135,7 @@ public class CrossAdsManager : MonoBehaviour
 
 	void SequenceShowFloatAds ()
 	{
-		if (crossAdsConfig != null) {
+		if (crossAdsConfig != null && crossAdsConfig.adsList.Length > 0) {
 			AdsItem cAds = crossAdsConfig.adsList [adsIndex];
 			StartCoroutine (BPNetworkUtils.DownloadImage (adsIcon, cAds.floatAdsImageUrl, () => {
 				floatAds.SetActive (true);

@@ -62,6 +62,7 @@ public class FireBall : BaseEnemy {
 	}
 	
 	void Explosion(){
+		if(isExploded) return;
 		isExploded = true;
 		
 		animator.Play("explosion");

@@ -86,9 +86,9 @@ public class Goomba : BaseEnemy {
             }
         }
 
-        // Path-driven Goombas ignore wall bounces; free walkers start moving left if stopped, else
-        // reverse away from the side they hit.
-        if(!moveController.moveByPath) {
+        // Path-driven and dead Goombas ignore wall bounces; free walkers start moving left if
+        // stopped, else reverse away from the side they hit.
+        if(!moveController.moveByPath && !isDeath) {
             if(moveController.MoveState != MoveState.MOVING_LEFT && moveController.MoveState != MoveState.MOVING_RIGHT) {
                 moveController.MoveLeft();
             }

@@ -25,9 +25,7 @@ public class ObjectBase : MonoBehaviour {
         var playerSize = player.bodyState == BodyState.LARGE ? 0.695f : 0.555f;
         if (playerTrans.position.y < myTransform.position.y - playerSize) {
             var margin = player.bodyState == BodyState.LARGE ? 0.455f : 0.485f;
-            // Compares absolute x values, which matches true horizontal distance only while both
-            // are on the same side of zero.
-            float distance = Mathf.Abs(Mathf.Abs(playerTrans.position.x) - Mathf.Abs(myTransform.position.x));
+            float distance = Mathf.Abs(playerTrans.position.x - myTransform.position.x);
             if (distance <= margin) {
                 return true;
             }

@@ -477,8 +477,9 @@ public class Player : MonoBehaviour
 		isStarBonus = true;
 		scaler.Blink();
 		// Star lasts starTime, then main music returns but invulnerability holds 2 s more while
-		// blinking.
-		DOTween.Sequence().AppendInterval(starTime).AppendCallback(() => {
+		// blinking; a new star replaces the timer of one still running.
+		DOTween.Kill(this);
+		DOTween.Sequence().SetTarget(this).AppendInterval(starTime).AppendCallback(() => {
 			SoundManager.Instance.playMusic("music_main", 1);
 		}).AppendInterval(2).AppendCallback(() =>{
 			isStarBonus = false;
