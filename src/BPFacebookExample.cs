@@ -15,17 +15,17 @@ public class BPFacebookExample : MonoBehaviour {
 		
 		int buttonWidth =200;
 		int buttonHeight = 50;
-		int xButton = 50;
+		int yButton = 50;
 		int ySpace = 10;
 		int numButton = 0;
 		// Buttons stack downward; each y is 50 + n × 60, e.g. the third button sits at y 170.
-		if(GUI.Button(new Rect(Screen.width/2 - buttonWidth/2 , xButton,buttonWidth,buttonHeight),"Login"))
+		if(GUI.Button(new Rect(Screen.width/2 - buttonWidth/2 , yButton,buttonWidth,buttonHeight),"Login"))
 		{
 			BPDebug.LogMessage("Logging...");
 			StartCoroutine(BPFacebook.Instance.Login());
 		}
 		numButton++;
-		if(GUI.Button(new Rect(Screen.width/2 - buttonWidth/2 ,xButton+ numButton * (buttonHeight+ySpace),buttonWidth,buttonHeight),"Invite"))
+		if(GUI.Button(new Rect(Screen.width/2 - buttonWidth/2 ,yButton+ numButton * (buttonHeight+ySpace),buttonWidth,buttonHeight),"Invite"))
 		{
 			BPFacebook.Instance.InviteFriend(
 				(action,state,message)=>{
@@ -33,7 +33,7 @@ public class BPFacebookExample : MonoBehaviour {
 			});
 		}
 		numButton++;
-		if(GUI.Button(new Rect(Screen.width/2 - buttonWidth/2 ,xButton+ numButton * (buttonHeight+ySpace),buttonWidth,buttonHeight),"PostScreenShot"))
+		if(GUI.Button(new Rect(Screen.width/2 - buttonWidth/2 ,yButton+ numButton * (buttonHeight+ySpace),buttonWidth,buttonHeight),"PostScreenShot"))
 		{
 			// The last registered callback receives results, so each button replaces the previous
 			// one.
@@ -43,7 +43,7 @@ public class BPFacebookExample : MonoBehaviour {
 			});
 		}
 		numButton++;
-		if(GUI.Button(new Rect(Screen.width/2 - buttonWidth/2 ,xButton+ numButton * (buttonHeight+ySpace),buttonWidth,buttonHeight),"PostScreenShotWindow"))
+		if(GUI.Button(new Rect(Screen.width/2 - buttonWidth/2 ,yButton+ numButton * (buttonHeight+ySpace),buttonWidth,buttonHeight),"PostScreenShotWindow"))
 		{
 			BPFacebook.Instance.PostScreenShotWindow("Jonh have complete this level? :D",
 				(action,state,message)=>{
@@ -51,7 +51,7 @@ public class BPFacebookExample : MonoBehaviour {
 			});
 		}
 		numButton++;
-		if(GUI.Button(new Rect(Screen.width/2 - buttonWidth/2 ,xButton+ numButton * (buttonHeight+ySpace),buttonWidth,buttonHeight),"PostFeed"))
+		if(GUI.Button(new Rect(Screen.width/2 - buttonWidth/2 ,yButton+ numButton * (buttonHeight+ySpace),buttonWidth,buttonHeight),"PostFeed"))
 		{
 			BPFacebook.Instance.PostFeed( 
 			"Woo! You should play this game! It's so great",
@@ -65,7 +65,7 @@ public class BPFacebookExample : MonoBehaviour {
 			);
 		}
 		numButton++;
-		if(GUI.Button(new Rect(Screen.width/2 - buttonWidth/2 ,xButton+ numButton * (buttonHeight+ySpace),buttonWidth,buttonHeight),"Open Friend Selector"))
+		if(GUI.Button(new Rect(Screen.width/2 - buttonWidth/2 ,yButton+ numButton * (buttonHeight+ySpace),buttonWidth,buttonHeight),"Open Friend Selector"))
 		{
 			BPFacebook.Instance.OpenNativeSelector("Select friend to invite","Yeah! Many fun to play this game :)",
 			(action,state,message)=>{

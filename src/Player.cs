@@ -421,16 +421,16 @@ public class Player : MonoBehaviour
 		// Shots are limited to one per 0.2 s by isFireDelayFinish.
 		if (isFlowerBonus && isFireDelayFinish)
 		{	
-			Vector3 trans = Vector3.zero;
+			Vector3 spawnPosition = Vector3.zero;
 			if (state == CharacterState.JUMPING)
 			{
-				trans = isFaceRight? fireBallPosJumpRight.position :fireBallPosJumpLeft.position;
+				spawnPosition = isFaceRight? fireBallPosJumpRight.position :fireBallPosJumpLeft.position;
 			}
 			else
 			{
-				trans = isFaceRight? fireBallPosRight.position :fireBallPosLeft.position;
+				spawnPosition = isFaceRight? fireBallPosRight.position :fireBallPosLeft.position;
 			}
-			FireBall ball = PoolUtil.Spawn<FireBall>("FireBall", trans);
+			FireBall ball = PoolUtil.Spawn<FireBall>("FireBall", spawnPosition);
 			ball.Shoot(!isFaceRight);
 			isFireAnimationFinish = false;
 			isFireDelayFinish = false;

@@ -169,8 +169,8 @@ public class PrefManager : MonoBehaviour
 		return PlayerPrefs.GetInt ("currentCheckpoint", 1);
 	}
 
-	public static void SaveCurrentCheckPoint(int level) {
-		PlayerPrefs.SetInt ("currentCheckpoint", level);
+	public static void SaveCurrentCheckPoint(int checkPoint) {
+		PlayerPrefs.SetInt ("currentCheckpoint", checkPoint);
 	}
 
 	public static void SaveLevelHighScore (int score, int level)
