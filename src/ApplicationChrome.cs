@@ -17,8 +17,7 @@ internal class ApplicationChrome
 	}
 
 	/// <summary>
-	/// These hold Android window flag bits, set in the static constructor; three of them reuse view
-	/// flag values rather than window constants.
+	/// These hold Android window flag bits, set in the static constructor.
 	/// </summary>
 	static int WINDOW_FLAG_FULLSCREEN;
 	static int WINDOW_FLAG_FORCE_NOT_FULLSCREEN;
@@ -56,9 +55,9 @@ internal class ApplicationChrome
 	/// </summary>
 	static ApplicationChrome()
 	{
-		WINDOW_FLAG_FULLSCREEN = VIEW_SYSTEM_UI_FLAG_LAYOUT_FULLSCREEN;
-		WINDOW_FLAG_FORCE_NOT_FULLSCREEN = VIEW_SYSTEM_UI_FLAG_IMMERSIVE;
-		WINDOW_FLAG_LAYOUT_IN_SCREEN = VIEW_SYSTEM_UI_FLAG_LAYOUT_STABLE;
+		WINDOW_FLAG_FULLSCREEN = 0x00000400;
+		WINDOW_FLAG_FORCE_NOT_FULLSCREEN = 0x00000800;
+		WINDOW_FLAG_LAYOUT_IN_SCREEN = 0x00000100;
 		WINDOW_FLAG_TRANSLUCENT_STATUS = 0x04000000;
 		WINDOW_FLAG_TRANSLUCENT_NAVIGATION = 0x08000000;
 		// The top bit does not fit a positive int literal, so it is cast unchecked to its negative

@@ -10,8 +10,8 @@ using System;
 /// </summary>
 public delegate void FacebookTaskFinishDelegate(FacebookAction action, TaskState state = TaskState.Success, string message = "");
 /// <summary>
-/// None must stay distinct from Login (value 0), since OnLoginSuccess tests actionAfterLogin
-/// against 0 to decide whether a deferred action is pending.
+/// None must stay distinct from Login, since OnLoginSuccess replays any deferred action other
+/// than Login.
 /// </summary>
 public enum FacebookAction
 {
@@ -127,9 +127,7 @@ public class BPFacebook : MonoBehaviour {
 		if(onTaskFinishCallback != null)
 			onTaskFinishCallback(FacebookAction.Login,TaskState.Success,"User login");
 		
-		// Login is the zero value, so any deferred action other than Login is replayed after
-		// sign-in.
-		if(actionAfterLogin != 0)
+		if(actionAfterLogin != FacebookAction.Login)
 		{
 			DoActionOnLoginFinish();
 		}	
