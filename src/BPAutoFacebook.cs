@@ -35,7 +35,7 @@ public class BPAutoFacebook : MonoBehaviour {
 			{
 				GameObject go = new GameObject("[BPAutoFacebook]");
 				DontDestroyOnLoad(go);
-				instance = go.AddComponent<BPAutoFacebook>() as BPAutoFacebook;
+				instance = go.AddComponent<BPAutoFacebook>();
 			}
 			return instance;
 		}

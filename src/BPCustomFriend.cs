@@ -80,7 +80,7 @@ public class BPCustomFriend : BaseUIManager {
 		{
 			FBUserItem userItem = (FBUserItem)userItemList[i];
 
-			if(userItem.checkToggle.value==true)
+			if(userItem.checkToggle.value)
 			{
 				friendListToSend.Add(userItem.userId);
 			}

@@ -71,8 +71,7 @@ public class BaseEnemy : MonoBehaviour {
 
 	private void OnTriggerEnter2D (Collider2D col) {
 		if (isActive) {
-			string tag = col.tag;
-			switch (tag) {
+			switch (col.tag) {
 			case "Player":
 				// Guards against handling the same touch twice until the player's trigger exits.
 				if (!isCollidingWithPlayer) {

@@ -26,11 +26,11 @@ public class FireBall : BaseEnemy {
 			forceUp = forceUpLeft;
 			// Launches downward to the chosen side; the matching upward velocity is stored for
 			// later bounces.
-			rigidbody2D.velocity = new Vector2(forceDownLeft.x, forceDownLeft.y);
+			rigidbody2D.velocity = forceDownLeft;
 		}
 		else  {
 			forceUp = forceUpRight; 
-			rigidbody2D.velocity =  new Vector2(forceDownRight.x, forceDownRight.y);
+			rigidbody2D.velocity =  forceDownRight;
 		}
 		
 		isExploded = false;

@@ -163,7 +163,7 @@ public class Movement : MonoBehaviour
     {
         // && binds tighter than ||. The result is true only when moving toward a side that has
         // background, and false for UPPING, FALLING and STOP.
-        if (moveState == MoveState.MOVING_LEFT && hasLeftBackground != false || moveState == MoveState.MOVING_RIGHT && hasRightBackground != false)
+        if (moveState == MoveState.MOVING_LEFT && hasLeftBackground || moveState == MoveState.MOVING_RIGHT && hasRightBackground)
         {
             return true;
         }

@@ -36,7 +36,7 @@ public class ObjectBase : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		myTransform = transform;
-		// This flag is never set in the shown code, so the player is always looked up.
+		// This flag is never set, so the player is always looked up.
 		if (!isExcuteEditorMode) {
 			player = GameManager.Instance.Player;
 			playerTrans = GameManager.Instance.PlayerTrans;

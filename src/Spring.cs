@@ -11,15 +11,13 @@ public class Spring : ObjectBase
 		if (col.CompareTag ("Player") && !CollideFromBelow())
 		{
 			animator.Play("spring");
-				Player player = GameManager.Instance.Player;
-				player.ForceJump(force);
+				GameManager.Instance.Player.ForceJump(force);
 		}
 	}
 	
 	public void OnSpringFinish()
 	{
-		Player player = GameManager.Instance.Player;
-		player.ForceJump(force);
+		GameManager.Instance.Player.ForceJump(force);
 	}
 	
 	void HandleAnimationEvent(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip, int frameNo)
